@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.Threading.Tasks;
 
 using CartStatusStandIn;
 using DALVELIA.iCart.Contracts.DTO;
@@ -104,6 +105,40 @@ public class CommunicationTests : IDisposable
         Assert.True(communication.SendGUIData(GuiLine));
         Assert.True(communication.SendEventData(EventLine));
         Assert.Equal(2, service.Records.Count);
+    }
+
+    [Fact]
+    public async Task sendXMLData_sends_updates_until_x_is_pressed()
+    {
+        string example = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Example.exe");
+        ProcessStartInfo start = new ProcessStartInfo("script", "-qfec \"mono " + example + " " + url + " xml\" /dev/null");
+        start.UseShellExecute = false;
+        start.RedirectStandardInput = true;
+        start.RedirectStandardOutput = true;
+        start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+
+        using (Process process = Process.Start(start))
+        {
+            foreach (string key in new[] { "a", "x" })
+            {
+                string line;
+                do
+                {
+                    Task<string> read = process.StandardOutput.ReadLineAsync();
+                    Assert.Same(read, await Task.WhenAny(read, Task.Delay(30000)));
+                    line = await read;
+                    Assert.NotNull(line);
+                } while (!line.Contains("press any key"));
+                process.StandardInput.Write(key);
+                process.StandardInput.Flush();
+            }
+            Assert.True(process.WaitForExit(30000));
+        }
+
+        CartStatus[] updates = service.Records.Cast<CartStatus>().ToArray();
+        Assert.Equal(new[] { 1, 2 }, updates.Select(update => update.BatteryLevel));
+        Assert.Equal(new[] { 1, 2 }, updates.Select(update => update.UsageCounter));
+        Assert.All(updates, update => Assert.Equal(1, update.Id));
     }
 
     [Fact]
