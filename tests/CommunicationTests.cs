@@ -95,6 +95,7 @@ public class CommunicationTests : IDisposable
         Assert.Equal("Discharge", record.Type);
         Assert.Equal(87, record.Charge);
         Assert.Equal(27, record.Temp3);
+        Assert.Equal(new DateTime(2026, 12, 1, 10, 0, 0), record.TimeStamp);
     }
 
     [Fact]
@@ -146,7 +147,30 @@ public class CommunicationTests : IDisposable
     {
         ICommunications communication = new Communication("CartStatus", url, configFile);
 
-        Assert.False(communication.SendGUIData("SN123,host1,Lab"));
+        Assert.False(communication.SendGUIData(string.Join(",", GuiLine.Split(',').Take(26))));
+        Assert.False(communication.SendEventData(string.Join(",", EventLine.Split(',').Take(15))));
         Assert.Empty(service.Records);
+    }
+
+    [Fact]
+    public void Debug_logging_writes_to_Filename_until_a_three_argument_constructor_turns_it_off()
+    {
+        string log = Path.GetTempFileName();
+        CustomClientLogger.Filename = log;
+        try
+        {
+            Communication debug = new Communication("CartStatus", url, configFile, true);
+            Assert.True(debug.SendGUIData(GuiLine));
+            string[] logged = File.ReadAllLines(log);
+            Assert.NotEmpty(logged);
+
+            new Communication("CartStatus", url, configFile);
+            Assert.True(debug.SendGUIData(GuiLine));
+            Assert.Equal(logged, File.ReadAllLines(log));
+        }
+        finally
+        {
+            File.Delete(log);
+        }
     }
 }

@@ -245,9 +245,9 @@ namespace DALVELIA.iCart.Proxies
             String[] sarray = guiString.Split(',');
 
 
-            // Shorter lines give null, and SendGUIData then reports false without opening a
-            // channel.
-            if (sarray.Length >= MaxGUIElements) // with Revision 3.12 testconductor
+            // Fields 0 to 26 are read, so shorter lines give null, and SendGUIData then reports
+            // false without opening a channel.
+            if (sarray.Length >= 27) // with Revision 3.12 testconductor
             {
                 batteryGUIData.SerialNumber = sarray[0];
                 batteryGUIData.HostName = sarray[1];
@@ -370,9 +370,9 @@ namespace DALVELIA.iCart.Proxies
 
             String[] sarray = eventString.Split(',');
 
-            // Lines with fewer than 13 fields give null, and the sending overload then returns
-            // false without contacting the service.
-            if (sarray.Length >= MaxEventElements)
+            // Fields 0 to 21 are read, so lines with fewer than 22 fields give null, and the sending
+            // overload then returns false without contacting the service.
+            if (sarray.Length >= 22)
             {
                 batteryEventData.SerialNumber = sarray[0];
                 batteryEventData.HostName = sarray[1];
@@ -384,9 +384,9 @@ namespace DALVELIA.iCart.Proxies
                 batteryEventData.BatteryType = sarray[7];
                 batteryEventData.CartName = sarray[8];
 
-               // Date and time arrive as two fields and are joined with no separator before
-               // parsing. If the parse fails, the time stamp is the current local time.
-               if (DateTime.TryParse(sarray[9] + sarray[10], out t))
+               // Date and time arrive as two fields and are joined with a space before parsing.
+               // If the parse fails, the time stamp is the current local time.
+               if (DateTime.TryParse(sarray[9] + " " + sarray[10], out t))
                     batteryEventData.TimeStamp = t;
                 else
                     batteryEventData.TimeStamp = DateTime.Now;

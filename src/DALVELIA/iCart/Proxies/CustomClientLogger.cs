@@ -41,7 +41,7 @@ namespace DALVELIA.iCart.Proxies
 
         /// <summary>
         /// Does nothing unless SetLogFlag is true. I/O errors are swallowed so logging never breaks
-        /// a send. It writes to the fixed path below, not to Filename.
+        /// a send. It writes to Filename.
         /// </summary>
         public static void WriteLog(string sText)
         {
@@ -50,7 +50,7 @@ namespace DALVELIA.iCart.Proxies
 
             try
             {
-                string sPathName = @"c:\App.log";
+                string sPathName = Filename;
                 // Appends when the file exists and creates it otherwise, with one timestamped line
                 // per call.
                 if (File.Exists(sPathName))
