@@ -119,10 +119,12 @@ namespace DALVELIA.iCart.Proxies
             {
                 CustomClientLogger.WriteLog("Finally Close service request " + factory.State.ToString());
 
-                // Closing a faulted channel throws, so Close is skipped for Faulted. Skipping
-                // Closed avoids a second close after the success path.
+                // Closing a faulted channel throws, so a faulted factory is aborted instead.
+                // Skipping Closed avoids a second close after the success path.
                 if ((factory.State.ToString() != "Faulted") && (factory.State.ToString() != "Closed"))
                     factory.Close();
+                else if (factory.State.ToString() == "Faulted")
+                    factory.Abort();
             }
 
 
@@ -188,6 +190,8 @@ namespace DALVELIA.iCart.Proxies
 
                 if ((factory.State.ToString() != "Faulted") && (factory.State.ToString() != "Closed"))
                     factory.Close();
+                else if (factory.State.ToString() == "Faulted")
+                    factory.Abort();
             }
 
                   
@@ -223,9 +227,11 @@ namespace DALVELIA.iCart.Proxies
              finally
             {
                 // Only a Faulted state is excluded here, so Close is attempted again after a
-                // successful close.
+                // successful close. A faulted factory is aborted.
                 if (factory.State.ToString() != "Faulted")
                     factory.Close();
+                else
+                    factory.Abort();
             }
             return false;
         }
@@ -470,6 +476,7 @@ namespace DALVELIA.iCart.Proxies
 
                 Console.WriteLine("Updating service... press any key to update again, or x to exit");
                 } while (Console.ReadKey().KeyChar != 'x');
+            client.Close();
         }
         
     }
