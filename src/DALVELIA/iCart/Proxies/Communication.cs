@@ -75,7 +75,6 @@ namespace DALVELIA.iCart.Proxies
             CustomClientChannel<ICartStatusService> factory;
             ICartStatusService service;
             string message = string.Empty;
-            Exception exdata;
 
             try
             {
@@ -93,10 +92,9 @@ namespace DALVELIA.iCart.Proxies
             }
             catch(Exception ex)
             {
-                exdata = ex;
-                CustomClientLogger.WriteLog("Error in service " + exdata.ToString());
+                CustomClientLogger.WriteLog("Error in service " + ex.ToString());
 
-                return "Error in Channel creation " + exdata.ToString();
+                return "Error in Channel creation " + ex.ToString();
             }
 
             try
@@ -111,9 +109,8 @@ namespace DALVELIA.iCart.Proxies
             }
             catch (Exception ex)
             {
-                exdata = ex;
-                CustomClientLogger.WriteLog("Error in service " + exdata.ToString());
-                message = exdata.ToString();
+                CustomClientLogger.WriteLog("Error in service " + ex.ToString());
+                message = ex.ToString();
             }
             finally
             {
@@ -142,7 +139,6 @@ namespace DALVELIA.iCart.Proxies
 
             CustomClientChannel<ICartStatusService> factory;
             ICartStatusService service;
-            Exception exdata;
 
             try
             {
@@ -161,8 +157,7 @@ namespace DALVELIA.iCart.Proxies
             }
             catch (Exception ex)
             {
-                exdata = ex;
-                CustomClientLogger.WriteLog("Error in service " + exdata.ToString());
+                CustomClientLogger.WriteLog("Error in service " + ex.ToString());
 
                 return false;
             }
@@ -180,8 +175,7 @@ namespace DALVELIA.iCart.Proxies
             }
             catch(Exception ex)
             {
-                exdata = ex;
-                CustomClientLogger.WriteLog("Error in service " + exdata.ToString());
+                CustomClientLogger.WriteLog("Error in service " + ex.ToString());
                
             }
             finally
