@@ -166,12 +166,12 @@ namespace DALVELIA.iCart.Proxies
             {
 
                 var result = service.UpdateBatteryGUIData(batteryGUIData);
-                bool bo = result.IsSuccessful;
+                bool isSuccessful = result.IsSuccessful;
                 
                
                 factory.Close();
 
-                return bo;
+                return isSuccessful;
             }
             catch(Exception ex)
             {
@@ -209,10 +209,10 @@ namespace DALVELIA.iCart.Proxies
             try
             {
                 var result = service.UpdateBatteryEventData(batteryEventData);
-                bool bo = result.IsSuccessful;
+                bool isSuccessful = result.IsSuccessful;
                 factory.Close();
 
-                return bo;
+                return isSuccessful;
             }
             catch(Exception exData)
             {
