@@ -456,8 +456,7 @@ namespace DALVELIA.iCart.Proxies
             do
             {
                 CartStatus status = new CartStatus();
-                // Assigning the pre-increment result back keeps i one higher each pass: 1, 2, 3.
-                i = ++i;
+                i++;
                 status.BatteryLevel = i;
                 status.Id = 1;
                 status.IsCritical = false;
